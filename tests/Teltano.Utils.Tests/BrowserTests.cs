@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Web.WebView2.WinForms;
+using Xunit;
+
+namespace Teltano.Utils.Tests
+{
+    public class BrowserTests
+    {
+        /// <summary>
+        /// One UI thread for all windows, as Mono's Windows Forms keeps to the first one.
+        /// </summary>
+        static readonly Control ui = StartUiThread();
+
+        static Control StartUiThread()
+        {
+            Control invoker = null;
+            var ready = new ManualResetEvent(false);
+            var thread = new Thread(() =>
+            {
+                invoker = new Control();
+                invoker.CreateControl();
+                ready.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+            return invoker;
+        }
+
+        /// <summary>
+        /// Opens and shows a window on the UI thread, answering its message boxes, until done
+        /// returns true (then true) or 20 s pass (then false).
+        /// </summary>
+        static bool RunWindow(Func<Form> open, Func<Form, bool> done, Action<Form> tick = null)
+        {
+            Form form = null;
+            var finished = false;
+            ui.BeginInvoke((Action)(() => { var opened = open(); opened.Show(); form = opened; }));
+            for (var deadline = DateTime.Now.AddSeconds(20); !finished && DateTime.Now < deadline;)
+            {
+                Thread.Sleep(50);
+                finished = (bool)ui.Invoke((Func<bool>)(() =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                        box.Close();
+                    if (form == null)
+                        return false;
+                    tick?.Invoke(form);
+                    return done(form);
+                }));
+            }
+            ui.Invoke((Action)(() => form?.Dispose()));
+            return finished;
+        }
+
+        [Fact]
+        public void Browser_KeepsCodeOfRedirectToLocalhost()
+        {
+            LocalServer server = null;
+            using (server = new LocalServer(c =>
+            {
+                if (c.Request.Url.AbsolutePath == "/signin")
+                    c.Response.Redirect("http://localhost:" + server.Port + "/?code=abc123&state=xyz");
+            }))
+            {
+                Browser browser = null;
+                Assert.True(RunWindow(() =>
+                {
+                    browser = new Browser();
+                    browser.Navigate(server.Url + "signin");
+                    return browser;
+                }, form => !form.Visible));
+
+                Assert.Equal("abc123", browser.cod);
+                Assert.False(browser.UserClosed);
+            }
+        }
+
+        [Fact]
+        public void Browser_ClosedByUser()
+        {
+            using (var server = new LocalServer(c => { }))
+            {
+                Browser browser = null;
+                Assert.True(RunWindow(() =>
+                {
+                    browser = new Browser();
+                    browser.Navigate(server.Url + "signin");
+                    return browser;
+                }, form => form.IsDisposed, form => form.Close()));
+
+                Assert.True(browser.UserClosed);
+                Assert.Equal("", browser.cod);
+            }
+        }
+
+        [Fact]
+        public void BrowserGF_ShowsUrlOnceStarted()
+        {
+            using (var server = new LocalServer(c => { }))
+            {
+                var url = server.Url + "mapa";
+                Assert.True(RunWindow(() =>
+                {
+                    var gf = new BROWSER_GF();
+                    gf.url = url;
+                    return gf;
+                },
+                form => form.Controls.Count == 1 && ((WebView2)form.Controls[0]).Source?.ToString() == url));
+            }
+        }
+    }
+}
