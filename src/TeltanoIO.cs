@@ -216,7 +216,7 @@ namespace Teltano.Utils
             // Case: ASCII
             if (!buf.Any(ch => ch == '\uFFFD'))
             {
-                var buftronsse = buf.ToUTF8();
+                var buftronsse = buf.ANSIToUTF8();
                 // If U+FFFD appears after the UTF-8 decode, the bytes are not valid UTF-8, so the
                 // single-byte code page is the answer.
                 if (buftronsse.Any(ch => ch == '\uFFFD'))

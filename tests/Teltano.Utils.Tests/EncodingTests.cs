@@ -20,7 +20,7 @@ namespace Teltano.Utils.Tests
         [Fact]
         public void DetectEncoding_ReadsBomThenTellsUtf8FromWindows1252()
         {
-            var text = "Nº da ação";
+            var text = "Configuração";
             Assert.Equal(Encoding.UTF8, TeltanoIO.DetectEncoding(FileOf(Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes(text)).ToArray())));
             Assert.Equal(Encoding.UTF8, TeltanoIO.DetectEncoding(FileOf(Encoding.UTF8.GetBytes(text))));
             Assert.Equal(1252, TeltanoIO.DetectEncoding(FileOf(Encoding.GetEncoding(1252).GetBytes(text))).CodePage);
@@ -46,7 +46,7 @@ namespace Teltano.Utils.Tests
             Assert.Equal("ação", "ação".ToUTF8());
             Assert.Equal("ação", mojibake.ANSIToUTF8());
             Assert.Equal(mojibake, "ação".UTF8ToANSI());
-            Assert.Equal("ação", "ação".ToANSI());
+            Assert.Equal("ação ?", "ação ☺".ToANSI());
             Assert.Equal("", ((string)null).ToUTF8());
             Assert.Equal("Acao Sao Joao", "Ação São João".RemoveAccents());
         }
