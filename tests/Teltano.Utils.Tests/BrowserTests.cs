@@ -7,35 +7,50 @@ using Xunit;
 
 namespace Teltano.Utils.Tests
 {
-    public class BrowserTests
+    /// <summary>
+    /// One UI thread for all windows, as Mono's Windows Forms keeps to the first one. Its message
+    /// loop ends with the tests.
+    /// </summary>
+    public sealed class UiThread : IDisposable
     {
-        /// <summary>
-        /// One UI thread for all windows, as Mono's Windows Forms keeps to the first one.
-        /// </summary>
-        static readonly Control ui = StartUiThread();
+        readonly Thread thread;
 
-        static Control StartUiThread()
+        internal Control Invoker { get; private set; }
+
+        public UiThread()
         {
-            Control invoker = null;
             var ready = new ManualResetEvent(false);
-            var thread = new Thread(() =>
+            thread = new Thread(() =>
             {
-                invoker = new Control();
-                invoker.CreateControl();
+                Invoker = new Control();
+                Invoker.CreateControl();
                 ready.Set();
                 Application.Run();
+                Invoker.Dispose();
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             ready.WaitOne();
-            return invoker;
         }
+
+        public void Dispose()
+        {
+            Invoker.Invoke((Action)Application.ExitThread);
+            thread.Join(5000);
+        }
+    }
+
+    public class BrowserTests : IClassFixture<UiThread>
+    {
+        readonly Control ui;
+
+        public BrowserTests(UiThread uiThread) => ui = uiThread.Invoker;
 
         /// <summary>
         /// Opens and shows a window on the UI thread, answering its message boxes, until done
         /// returns true (then true) or 20 s pass (then false).
         /// </summary>
-        static bool RunWindow(Func<Form> open, Func<Form, bool> done, Action<Form> tick = null)
+        bool RunWindow(Func<Form> open, Func<Form, bool> done, Action<Form> tick = null)
         {
             Form form = null;
             var finished = false;
