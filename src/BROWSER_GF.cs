@@ -45,43 +45,36 @@ namespace Teltano.Utils
 
         private async void InitializeBrowserControl()
         {
-            MessageBox.Show("c");
             bool webview2installed = false;
             try
             {
-                // Throws when no runtime is found. The empty catch then leaves the form without a
-                // browser control.
+                // Throws when no runtime is found. The catch then shows the error and leaves the form
+                // without a browser control.
                 string currentVersion = CoreWebView2Environment.GetAvailableBrowserVersionString(null);
                 string minimalRequiredVersion = "86.0.616.0";
                 // A comparison result of 0 or more means the installed runtime is at least the
                 // minimum version.
                 if (!string.IsNullOrEmpty(currentVersion) && CoreWebView2Environment.CompareBrowserVersions(currentVersion, minimalRequiredVersion) >= 0)
                 {
-                    MessageBox.Show("d");
                     webview2installed = true;
                 }
                 if (webview2installed)
                 {
-                    MessageBox.Show("e");
                     // Subscribed before EnsureCoreWebView2Async so the completion event is not
                     // missed. The handler performs the first navigation.
                     webView2.CoreWebView2InitializationCompleted += WebView_CoreWebView2InitializationCompleted;
-                    MessageBox.Show("f");
                     WebView2 w2 = webView2;
-                    MessageBox.Show("g");
                     WebView2 w2_2 = w2;
                     CoreWebView2Environment site
                         = await CoreWebView2Environment.CreateAsync(null, System.IO.Path.GetTempPath(), new CoreWebView2EnvironmentOptions(null, "en", null, false, null));
                     await w2_2.EnsureCoreWebView2Async(site);
-                    MessageBox.Show("o");
                     // Added only after initialization, so a failed start leaves the form empty.
                     this.Controls.Add(w2_2);
-                    MessageBox.Show("p");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, Text);
             }
         }
 
@@ -90,32 +83,28 @@ namespace Teltano.Utils
             // On failure, settings are left unchanged and no navigation happens.
             if (!e.IsSuccess)
             {
-                MessageBox.Show("h");
                 return;
             }
-            MessageBox.Show("i");
             webView2.CoreWebView2.Settings.AreDefaultContextMenusEnabled = false;
             webView2.CoreWebView2.Settings.IsStatusBarEnabled = false;
             // Dev tools are enabled only if a debugger is attached at initialization time.
             webView2.CoreWebView2.Settings.AreDevToolsEnabled
                     = System.Diagnostics.Debugger.IsAttached;
-            MessageBox.Show("j");
             // Not awaited, so clearing may overlap the navigation below.
             webView2.CoreWebView2.Profile.ClearBrowsingDataAsync();
-            MessageBox.Show("k");
             webView2.Show();
-            MessageBox.Show("l");
             webView2.BringToFront();
-            MessageBox.Show("m");
             // url is read when initialization completes, not in the constructor.
             webView2.CoreWebView2.Navigate(url);
-            MessageBox.Show("n");
         }
 
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)
                 components.Dispose();
+            // Not in Controls when the start failed, so base.Dispose would not reach it.
+            if (disposing)
+                webView2.Dispose();
 
             base.Dispose(disposing);
         }

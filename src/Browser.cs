@@ -59,8 +59,8 @@ namespace Teltano.Utils
         {
             InitializeComponent();
 
-            // userDataFolder and language are read by ForceLoadWebView2, so they must be assigned
-            // before that call below.
+            // userDataFolder, language and executableFolder are read by ForceLoadWebView2, so they
+            // must be assigned before that call below.
             if (!string.IsNullOrEmpty(userDataFolder))
                 this.userDataFolder = userDataFolder;
             else
@@ -69,14 +69,15 @@ namespace Teltano.Utils
                 this.language = language;
             else
                 this.language = "en";
+            if (!string.IsNullOrEmpty(webView2_Path))
+                this.executableFolder = webView2_Path;
 
 
             Text = title;
             try
             {
-                // ForceLoadWebView2 returns at its first await. Environment creation completes
-                // later, so this catch only sees errors raised before that await, and CoreWebView2
-                // is still null when the constructor returns.
+                // ForceLoadWebView2 returns at its first await and shows its own errors. Environment
+                // creation completes later, so CoreWebView2 is still null when the constructor returns.
                 ForceLoadWebView2();
 
             }
@@ -118,7 +119,8 @@ namespace Teltano.Utils
             {
                 webView = new WebView2() { Dock = DockStyle.Fill };
                 WebView2 w2 = webView;
-                CoreWebView2Environment enviroment = await CoreWebView2Environment.CreateAsync(null, userDataFolder
+                // A fixed runtime folder that is not there leaves the installed runtime (null).
+                CoreWebView2Environment enviroment = await CoreWebView2Environment.CreateAsync(Directory.Exists(executableFolder) ? executableFolder : null, userDataFolder
                 , new CoreWebView2EnvironmentOptions(null, language, null, false, null));
                 await w2.EnsureCoreWebView2Async(enviroment);
 
@@ -126,7 +128,8 @@ namespace Teltano.Utils
             }
             catch (Exception ex)
             {
-                throw ex;
+                // async void: a rethrow would reach no caller and end the application.
+                MessageBox.Show(ex.Message, Text);
             }
         }
 
@@ -223,6 +226,9 @@ namespace Teltano.Utils
         {
             if (disposing && components != null)
                 components.Dispose();
+            // Not in Controls when the start failed, so base.Dispose would not reach it.
+            if (disposing)
+                webView.Dispose();
 
             base.Dispose(disposing);
         }

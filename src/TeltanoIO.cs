@@ -111,12 +111,12 @@ namespace Teltano.Utils
             {
                 if ((File.GetAttributes(spath) & FileAttributes.Directory) == FileAttributes.Directory)
                 {
-                    // With shell execute, starting a folder or document may return null. In that
-                    // case, waitForExit hits a null process and falls through to the retry below.
+                    // With shell execute, starting a folder or document may return null. There is
+                    // then no process to wait for, and -1 is returned.
                     p = Process.Start(psi);
 
                     if (waitForExit)
-                        p.WaitForExit();
+                        p?.WaitForExit();
                 }
                 else
                 {
@@ -126,7 +126,7 @@ namespace Teltano.Utils
                     p = Process.Start(psi);
 
                     if (waitForExit)
-                        p.WaitForExit();
+                        p?.WaitForExit();
                 }
             }
             catch
@@ -156,14 +156,17 @@ namespace Teltano.Utils
 
             // Returns the exit code only when waiting. When not waiting, 0 means a process object
             // was obtained and -1 means none was.
-            if (waitForExit)
-                return p != null ? p.ExitCode : -1;
-            else
+            using (p)
             {
-                if (p != null)
-                    return 0;
+                if (waitForExit)
+                    return p != null ? p.ExitCode : -1;
                 else
-                    return -1;
+                {
+                    if (p != null)
+                        return 0;
+                    else
+                        return -1;
+                }
             }
         }
 
@@ -427,9 +430,10 @@ namespace Teltano.Utils
             {
                 // Counts every name that starts with objName, not only earlier numbered copies.
                 // With ["Curve", "Curve 2"] a second "Curve" becomes "Curve 3". An unrelated
-                // "Curves" also raises the count, and the new suffixed name is not checked against
-                // the list again.
+                // "Curves" also raises the count; a number already in the list is passed over.
                 var count = LCurvesNames.FindAll(x => x.StartsWith(objName)).Count;
+                while (LCurvesNames.Contains(objName + " " + (count + 1).ToString()))
+                    count++;
 
                 objName += " " + (count + 1).ToString();
 

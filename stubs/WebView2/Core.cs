@@ -1,6 +1,7 @@
 // Stand-in for the WebView2 runtime (the Edge browser, which exists only on Windows) and the
 // package's namespace Microsoft.Web.WebView2.Core, with only what Teltano.Utils calls.
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -13,7 +14,23 @@ namespace Microsoft.Web.WebView2.Core
         /// </summary>
         const string BrowserVersion = "100.0.0.0";
 
-        public static string GetAvailableBrowserVersionString(string browserExecutableFolder = null) => BrowserVersion;
+        public static string GetAvailableBrowserVersionString(string browserExecutableFolder = null)
+        {
+            FindRuntime(browserExecutableFolder);
+            return BrowserVersion;
+        }
+
+        /// <summary>
+        /// Throws when the runtime is missing. The installed runtime (no folder) is there, unless
+        /// WEBVIEW2_BROWSER_EXECUTABLE_FOLDER names a folder in its place; a fixed runtime is a
+        /// folder holding msedgewebview2.exe.
+        /// </summary>
+        static void FindRuntime(string browserExecutableFolder)
+        {
+            var folder = Environment.GetEnvironmentVariable("WEBVIEW2_BROWSER_EXECUTABLE_FOLDER") ?? browserExecutableFolder;
+            if (folder != null && !File.Exists(Path.Combine(folder, "msedgewebview2.exe")))
+                throw new FileNotFoundException("No WebView2 runtime in " + folder, folder);
+        }
 
         /// <summary>
         /// Compares two dotted versions part by part: below zero when version1 is older, zero when equal.
@@ -38,6 +55,7 @@ namespace Microsoft.Web.WebView2.Core
             string userDataFolder = null, CoreWebView2EnvironmentOptions options = null)
         {
             await Task.Yield();
+            FindRuntime(browserExecutableFolder);
             return new CoreWebView2Environment();
         }
     }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -43,11 +45,13 @@ namespace Teltano.Utils.Tests
     public class BrowserTests : IClassFixture<UiThread>
     {
         readonly Control ui;
+        readonly List<string> boxes = new List<string>();
 
         public BrowserTests(UiThread uiThread) => ui = uiThread.Invoker;
 
         /// <summary>
-        /// Opens and shows a window on the UI thread, answering its message boxes, until done
+        /// Opens and shows a window on the UI thread, closing its message boxes (their captions go to
+        /// boxes), until done
         /// returns true (then true) or 20 s pass (then false).
         /// </summary>
         bool RunWindow(Func<Form> open, Func<Form, bool> done, Action<Form> tick = null)
@@ -61,7 +65,10 @@ namespace Teltano.Utils.Tests
                 finished = (bool)ui.Invoke((Func<bool>)(() =>
                 {
                     foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                    {
+                        boxes.Add(box.Text);
                         box.Close();
+                    }
                     if (form == null)
                         return false;
                     tick?.Invoke(form);
@@ -126,6 +133,46 @@ namespace Teltano.Utils.Tests
                     return gf;
                 },
                 form => form.Controls.Count == 1 && ((WebView2)form.Controls[0]).Source?.ToString() == url));
+                Assert.Empty(boxes);
+            }
+        }
+
+        [Fact]
+        public void BrowserGF_ShowsMissingRuntime()
+        {
+            var empty = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            Environment.SetEnvironmentVariable("WEBVIEW2_BROWSER_EXECUTABLE_FOLDER", empty);
+            try
+            {
+                Assert.True(RunWindow(() => new BROWSER_GF(), form => boxes.Count > 0 && form.Controls.Count == 0));
+                Assert.Equal(new[] { "BROWSER_GF" }, boxes);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WEBVIEW2_BROWSER_EXECUTABLE_FOLDER", null);
+                Directory.Delete(empty);
+            }
+        }
+
+        [Fact]
+        public void Browser_ShowsMissingRuntimeInGivenFolder()
+        {
+            var empty = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            try
+            {
+                Browser browser = null;
+                Assert.True(RunWindow(() =>
+                {
+                    browser = new Browser("Entrar", empty);
+                    browser.Navigate("http://127.0.0.1:1/signin");
+                    return browser;
+                }, form => boxes.Count > 0 && form.Controls.Count == 0));
+                Assert.Equal(new[] { "Entrar" }, boxes);
+                Assert.Equal("", browser.cod);
+            }
+            finally
+            {
+                Directory.Delete(empty);
             }
         }
     }

@@ -52,6 +52,9 @@ namespace Teltano.Utils.Tests
             Assert.Equal("Curva 2", "Curva".GenerateSequenceName("Obj", ref names));
             Assert.Equal("Obj", "".GenerateSequenceName("Obj", ref names));
             Assert.Equal(new List<string> { "Curva", "Curva 2", "Obj" }, names);
+
+            names = new List<string> { "Curva", "Curva 3" };
+            Assert.Equal("Curva 4", "Curva".GenerateSequenceName("Obj", ref names));
         }
     }
 }
