@@ -219,10 +219,10 @@ namespace Teltano.Utils
             // Case: ASCII
             if (!buf.Any(ch => ch == '\uFFFD'))
             {
-                var buftronsse = buf.ANSIToUTF8();
+                var utf8Text = buf.ANSIToUTF8();
                 // If U+FFFD appears after the UTF-8 decode, the bytes are not valid UTF-8, so the
                 // single-byte code page is the answer.
-                if (buftronsse.Any(ch => ch == '\uFFFD'))
+                if (utf8Text.Any(ch => ch == '\uFFFD'))
                     return charset;
 
                 return Encoding.UTF8;
@@ -295,7 +295,7 @@ namespace Teltano.Utils
 
             // True when any character is outside the listed punctuation and German letters, the
             // ASCII digits and letters, and the 192–255 range.
-            return s.Any(ch => !string.Concat("\r\n\t .,;:-_!\"'?()[]{}&%$§=*+~#@|<>äöüÄÖÜß/\\^€").Contains(ch) &&
+            return s.Any(ch => !"\r\n\t .,;:-_!\"'?()[]{}&%$§=*+~#@|<>äöüÄÖÜß/\\^€".Contains(ch) &&
                               (!(ch >= '0' && ch <= '9') && !(ch >= 192 && ch <= 255) && !(ch >= 'a' && ch <= 'z') && !(ch >= 'A' && ch <= 'Z')));
         }
 
@@ -379,15 +379,15 @@ namespace Teltano.Utils
             // special set. Note that allowed is the caller's list and is changed in place.
             if (!String.IsNullOrEmpty(replace))
             {
-                var bbb = replace.Substring(0, 1);
+                var replaceChar = replace.Substring(0, 1);
 
                 if (allowed != null)
                 {
-                    if (!allowed.Contains(bbb))
-                        allowed.Add(bbb);
+                    if (!allowed.Contains(replaceChar))
+                        allowed.Add(replaceChar);
                 }
                 else
-                    allowed = new List<string> { bbb };
+                    allowed = new List<string> { replaceChar };
             }
 
             string newStr = String.Empty;
