@@ -26,7 +26,7 @@ namespace Teltano.Utils
         /// <summary>
         /// Caminho onde ficará mantido informações temporária no computador como cache e cookies
         /// </summary>
-        internal string userDataFolder = @System.IO.Path.GetTempPath();
+        internal string userDataFolder = System.IO.Path.GetTempPath();
 
 
         /// <summary>
@@ -63,13 +63,11 @@ namespace Teltano.Utils
                     // Subscribed before EnsureCoreWebView2Async so the completion event is not
                     // missed. The handler performs the first navigation.
                     webView2.CoreWebView2InitializationCompleted += WebView_CoreWebView2InitializationCompleted;
-                    WebView2 w2 = webView2;
-                    WebView2 w2_2 = w2;
-                    CoreWebView2Environment site
+                    CoreWebView2Environment environment
                         = await CoreWebView2Environment.CreateAsync(null, System.IO.Path.GetTempPath(), new CoreWebView2EnvironmentOptions(null, "en", null, false, null));
-                    await w2_2.EnsureCoreWebView2Async(site);
+                    await webView2.EnsureCoreWebView2Async(environment);
                     // Added only after initialization, so a failed start leaves the form empty.
-                    this.Controls.Add(w2_2);
+                    this.Controls.Add(webView2);
                 }
             }
             catch (Exception ex)
