@@ -95,7 +95,7 @@ namespace Teltano.Utils
             FormClosed += Browser_FormClosed;
             // Must stay after ForceLoadWebView2, which replaces webView before its first await.
             // Subscribing earlier would attach to the discarded instance.
-            webView.NavigationCompleted += new EventHandler<Microsoft.Web.WebView2.Core.CoreWebView2NavigationCompletedEventArgs>(webBrowser_DocumentCompleted);
+            webView.NavigationCompleted += new EventHandler<Microsoft.Web.WebView2.Core.CoreWebView2NavigationCompletedEventArgs>(webView_NavigationCompleted);
             UserClosed = false;
         }
         /// <summary>
@@ -120,9 +120,9 @@ namespace Teltano.Utils
                 webView = new WebView2() { Dock = DockStyle.Fill };
                 WebView2 w2 = webView;
                 // A fixed runtime folder that is not there leaves the installed runtime (null).
-                CoreWebView2Environment enviroment = await CoreWebView2Environment.CreateAsync(Directory.Exists(executableFolder) ? executableFolder : null, userDataFolder
+                CoreWebView2Environment environment = await CoreWebView2Environment.CreateAsync(Directory.Exists(executableFolder) ? executableFolder : null, userDataFolder
                 , new CoreWebView2EnvironmentOptions(null, language, null, false, null));
-                await w2.EnsureCoreWebView2Async(enviroment);
+                await w2.EnsureCoreWebView2Async(environment);
 
                 this.Controls.Add(webView);
             }
@@ -146,7 +146,7 @@ namespace Teltano.Utils
             webView.Source = new Uri(url);
         }
 
-        private void webBrowser_DocumentCompleted(object sender, Microsoft.Web.WebView2.Core.CoreWebView2NavigationCompletedEventArgs e)
+        private void webView_NavigationCompleted(object sender, Microsoft.Web.WebView2.Core.CoreWebView2NavigationCompletedEventArgs e)
         {
 
             // Runs after every completed navigation, including each redirect step. The code is
@@ -180,10 +180,10 @@ namespace Teltano.Utils
 
         }
 
-        private Dictionary<string, string> ParseFragment(string queryString, char[] delimeters)
+        private Dictionary<string, string> ParseFragment(string queryString, char[] delimiters)
         {
             Dictionary<string, string> keyValuePairs = new Dictionary<string, string>();
-            foreach (string item in queryString.Split(delimeters, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string item in queryString.Split(delimiters, StringSplitOptions.RemoveEmptyEntries))
             {
                 // Splits only at the first '=', so "a=b=c" gives a = "b=c". Items without '=' are
                 // skipped, and a repeated key makes Add throw.
