@@ -36,7 +36,7 @@ namespace Teltano.Utils
                 webRequest.Timeout = timeoutMs;
                 // Only a success status returns true. 4xx and 5xx statuses, and timeouts, make
                 // GetResponse throw WebException.
-                using (var response = (HttpWebResponse)webRequest.GetResponse())
+                using (var response = webRequest.GetResponse())
                     return true;
             }
             catch
